@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using print_listener.PrintViewModels;
+using Reports.RdlcReports.Bill.AbbBill;
+using Reports.RdlcReports.Bill.TaxBill;
+using SimpleWebServer;  
+
+namespace print_listener.part_webserver_print {
+    class WebServerBillPrint {
+        public static int startWebServer() {
+            var port = "+";
+
+            var prefix = "http://" + port + ":8080/test/";
+            Console.WriteLine("\nStarting on");
+            Console.WriteLine(prefix);
+            WebServer ws = new WebServer(SendResponse, prefix);
+            ws.Run();
+            return 1;
+        }
+        public static string SendResponse(HttpListenerRequest request) {
+            Console.WriteLine("\npublic static string SendResponse(HttpListenerRequest request)");
+
+            var receivedInput = new StreamReader(request.InputStream);
+            var sReceivedInput = receivedInput.ReadToEnd();
+
+            //call for printing using thread
+            var thread = new Thread(() => WrapperThreadForReceivedString(sReceivedInput));
+            thread.Start();
+
+            return string.Format("<HTML><BODY>My web page.<br>{0}</BODY></HTML>", DateTime.Now);
+        }
+
+        public static void WrapperThreadForReceivedString(string str) {
+            Console.Write(str);
+            Console.WriteLine("");
+            var bpvm = makeBillPrintViewModelFromJsonStr(str);
+            PerformBillPrintOn(bpvm);
+        }
+
+        private static string PerformBillPrintOn(print_listener.PrintViewModels.BillPrintViewModel bpvm) {
+            if (bpvm.billType == BillingType.TaxBilling) {
+                TaxBillRdlcReport report = new TaxBillRdlcReport();
+                int numberOfPrintCount = Convert.ToInt32(bpvm.billParameterViewModel.PrintParameterViewModel.noOfCopy);
+                string paperSize = bpvm.billParameterViewModel.PrintParameterViewModel.paperSize ?? "medium";
+                if (numberOfPrintCount >= 2) {
+                    WebserverBillPrint_HandleTaxBillPart.ChangeTaxBillCharacterLabel(bpvm, "Tax Invoice", "Invoice");
+                    report.setBillPrintViewModel(bpvm);
+                    if (bpvm.printerName != "") {
+                        report.printOnPrinter(bpvm.printerName, paperSize);
+                    }
+                }
+                WebserverBillPrint_HandleTaxBillPart.ChangeTaxBillCharacterLabel(bpvm, "Invoice", "Invoice");
+                report.setBillPrintViewModel(bpvm);
+                if (bpvm.printerName != "") {
+                    report.printOnPrinter(bpvm.printerName, paperSize);
+                }
+            } else {
+                AbbBillRdlcReport report = new AbbBillRdlcReport();
+                int numberOfPrintCount = Convert.ToInt32(bpvm.billParameterViewModel.PrintParameterViewModel.noOfCopy);
+                string paperSize = bpvm.billParameterViewModel.PrintParameterViewModel.paperSize ?? "medium";
+                if (numberOfPrintCount >= 2) {
+                    WebserverBillPrint_HandleAbbBillPart.ChangeAbbBillCharacterLabel(bpvm, "Abb. Invoice", "Invoice");
+                    report.setBillPrintViewModel(bpvm);
+                    if (bpvm.printerName != "") {
+                        report.printOnPrinter(bpvm.printerName, paperSize);
+                    }
+                }
+                WebserverBillPrint_HandleAbbBillPart.ChangeAbbBillCharacterLabel(bpvm, "Invoice", "Invoice");
+               
+                report.setBillPrintViewModel(bpvm);
+                if (bpvm.printerName != "") {
+                    report.printOnPrinter(bpvm.printerName, paperSize);
+                }
+            }
+            return "Success";
+        }
+        
+        public static void ChangeTaxBillCharacterLabel(print_listener.PrintViewModels.BillPrintViewModel bpvm, string firstUnreturnedBillHeading, string otherUnreturnedBillHeading) {
+
+            if (bpvm.billParameterViewModel.creditNoteNum == null) {
+                ChangeTaxBillUnreturnedCharacter(bpvm, firstUnreturnedBillHeading, otherUnreturnedBillHeading);
+            } else {
+                ChangeTaxBillReturnedCharacter(bpvm);
+            }
+        }
+        public static void ChangeTaxBillUnreturnedCharacter(print_listener.PrintViewModels.BillPrintViewModel bpvm, string firstBillHeading, string otherBillHeading) {
+            bpvm.billParameterViewModel.invoiceType = otherBillHeading;
+            bpvm.billParameterViewModel.numberOfPrintText = "Number of Print";
+            bpvm.billParameterViewModel.invoiceNoText = "Invoice No:";
+            try {
+                if (Convert.ToInt32(bpvm.billParameterViewModel.printCopyCount) < 1 || bpvm.billParameterViewModel.printCopyCount == null) {
+                    bpvm.billParameterViewModel.invoiceType = firstBillHeading;
+                    bpvm.billParameterViewModel.numberOfPrintText = "";
+                }
+            } catch (Exception e) {
+
+            }
+        }
+        public static void ChangeTaxBillReturnedCharacter(print_listener.PrintViewModels.BillPrintViewModel bpvm) {
+            bpvm.billParameterViewModel.invoiceType = "Credit Note";
+            bpvm.billParameterViewModel.numberOfPrintText = "Number Of Print";
+            bpvm.billParameterViewModel.invoiceNoText = "Ref. Invoice No:";
+            bpvm.billParameterViewModel.creditNoteText = "Credit Note No:";
+            bpvm.billParameterViewModel.reasonForReturnLabel = "Void Note: ";
+            try {
+                if (Convert.ToInt32(bpvm.billParameterViewModel.printCopyCount) < 1 || bpvm.billParameterViewModel.printCopyCount == null) {
+                    bpvm.billParameterViewModel.invoiceType = "Credit Note";
+                    bpvm.billParameterViewModel.numberOfPrintText = "";
+                }
+            } catch (Exception e) {
+
+            }
+        }
+
+
+
+
+
+        public static BillPrintViewModel makeBillPrintViewModelFromJsonStr(string argJsonStr) {
+
+            JObject json = JObject.Parse(argJsonStr);
+            JObject rss = json;
+
+            var dReceipt = json["Data"]["ReceiptDetail"];
+            var billPItemPara = json["Data"]["billPrintParameterViewModel"];
+            var lstBillItem = json["Data"]["listBillItemViewModel"];
+            var bilType = json["Data"]["billType"];
+            var printerName = json["Data"]["printerName"];
+            List<BillItemViewModel> listBillItemViewModel = new List<BillItemViewModel>();
+            foreach (JToken iitem in lstBillItem) {
+                listBillItemViewModel.Add(iitem.ToObject<BillItemViewModel>());
+            }
+
+            BillPrintParameterViewModel billPrintParameterViewModel = billPItemPara.ToObject<BillPrintParameterViewModel>();
+
+            string pName = printerName.ToObject<string>();
+            string BilType = bilType.ToObject<string>();
+            BillPrintViewModel bpvm = new BillPrintViewModel();
+            bpvm.billParameterViewModel = billPrintParameterViewModel;
+            bpvm.listBillItemViewModel = listBillItemViewModel;
+            bpvm.printerName = pName;
+            bpvm.billType = BilType;
+
+            return bpvm;
+        }
+
+
+
+        #region print on proper printer service
+        public static int printOnPrinter(string printerName, string formattedText) {
+            print_service.PrintStarter.startTask(printerName, formattedText);
+            return 1;
+        }
+        #endregion
+    }
+}
