@@ -1,0 +1,45 @@
+// Stand-in for the report viewer's Microsoft.Reporting.WebForms, which NuGet does not serve here:
+// the values that the program hands to a LocalReport. Only the members that the program calls.
+using System;
+using System.Data;
+
+namespace Microsoft.Reporting.WebForms
+{
+    public class ReportParameter
+    {
+        public ReportParameter(String name, String value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public String Name { get; }
+
+        public String Value { get; }
+    }
+
+    public class ReportDataSource
+    {
+        public ReportDataSource(String name, DataTable value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public String Name { get; }
+
+        public DataTable Value { get; }
+    }
+
+    public class ReportPageSettings
+    {
+        public System.Drawing.Printing.PaperSize PaperSize { get; internal set; }
+    }
+
+    /// <summary>
+    /// A rendering warning. This stand-in renders none; the program only declares an array of them.
+    /// </summary>
+    public class Warning
+    {
+    }
+}
