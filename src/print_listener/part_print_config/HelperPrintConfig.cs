@@ -9,11 +9,13 @@ namespace print_listener.part_print_config
     {
         private static Dictionary<string, string> printerMap = new Dictionary<string, string>();        
 
+        /// <summary>
+        /// The printer that the alias fn maps to; a name the map lacks, or null, comes back as given.
+        /// </summary>
         public static string getRealPrinterName(String fn)
         {
             String outVal = "";
-            printerMap.TryGetValue(fn, out outVal);
-            return outVal;
+            return fn != null && printerMap.TryGetValue(fn, out outVal) ? outVal : fn;
         }
 
 

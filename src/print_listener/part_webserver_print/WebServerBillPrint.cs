@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using Newtonsoft.Json.Linq;
+using print_listener.part_print_config;
 using print_listener.PrintViewModels;
 using Reports.RdlcReports.Bill.AbbBill;
 using Reports.RdlcReports.Bill.TaxBill;
@@ -142,7 +143,7 @@ namespace print_listener.part_webserver_print {
             BillPrintViewModel bpvm = new BillPrintViewModel();
             bpvm.billParameterViewModel = billPrintParameterViewModel;
             bpvm.listBillItemViewModel = listBillItemViewModel;
-            bpvm.printerName = pName;
+            bpvm.printerName = HelperPrintConfig.getRealPrinterName(pName);
             bpvm.billType = BilType;
 
             return bpvm;

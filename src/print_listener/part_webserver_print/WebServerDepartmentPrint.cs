@@ -1,4 +1,5 @@
 using Newtonsoft.Json.Linq;
+using print_listener.part_print_config;
 using print_listener.PrintViewModels;
 using Reports.RdlcReports.Bill.AbbBill;
 using Reports.RdlcReports.Bill.TaxBill;
@@ -125,7 +126,7 @@ namespace print_listener.part_webserver_print {
                     dictDepartmentPrintViewModel.addItem(departmentPrintParameterViewModel, iitem.ToObject<DepartmentPrintItemViewModel>());
                 }
                 DepartmentPrintViewModel departmentPrintViewModel = dictDepartmentPrintViewModel.dictDepartmentPrintViewModel[departmentPrintParameterViewModel.department];
-                departmentPrintViewModel.printerName = df.ToObject<string>();
+                departmentPrintViewModel.printerName = HelperPrintConfig.getRealPrinterName(df.ToObject<string>());
             }
 
 
