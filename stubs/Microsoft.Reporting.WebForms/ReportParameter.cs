@@ -13,9 +13,9 @@ namespace Microsoft.Reporting.WebForms
             Value = value;
         }
 
-        public String Name { get; }
+        internal String Name { get; }
 
-        public String Value { get; }
+        internal String Value { get; }
     }
 
     public class ReportDataSource
@@ -26,9 +26,9 @@ namespace Microsoft.Reporting.WebForms
             Value = value;
         }
 
-        public String Name { get; }
+        internal String Name { get; }
 
-        public DataTable Value { get; }
+        internal DataTable Value { get; }
     }
 
     public class ReportPageSettings

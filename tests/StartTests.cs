@@ -1,0 +1,111 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using print_listener;
+using print_listener.part_print_config;
+using print_listener.part_webserver_print;
+using Xunit;
+
+namespace tests
+{
+    public class StartTests
+    {
+        static String post(HttpClient client, String url, String body)
+        {
+            return client.PostAsync(url, new StringContent(body, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void startedProgramAnswersAndPrintsABill()
+        {
+            String request = Machine.request("tax-bill.json");
+            File.Delete("test.txt");
+            String[] printed = Machine.queue("PDFLite");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "print_listener.exe")
+            {
+                WorkingDirectory = Machine.ExeFolder, UseShellExecute = false, RedirectStandardInput = true
+            };
+            using (Process program = Process.Start(start))
+            using (HttpClient client = new HttpClient())
+            {
+                try
+                {
+                    program.StandardInput.WriteLine("a");
+                    String answer = null;
+                    for (int i = 0; i < 60 && answer == null; i++)
+                    {
+                        try
+                        {
+                            answer = post(client, "http://localhost:8080/test/", request);
+                        }
+                        catch (AggregateException)
+                        {
+                            Thread.Sleep(500);
+                        }
+                    }
+                    Assert.StartsWith("<HTML><BODY>My web page.", answer);
+                    Assert.StartsWith("<HTML><BODY>My web page.", post(client, "http://localhost:8080/departmentPrint/", Machine.request("department.json")));
+                    Assert.Equal(3, Machine.printed("PDFLite", printed, 3).Length);
+                    Assert.False(program.HasExited);
+                }
+                finally
+                {
+                    if (!program.HasExited) program.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void aliasFromTestTxtPrintsOnTheMappedPrinter()
+        {
+            String request = Machine.request("abb-bill.json").Replace("\"printerName\": \"PDFLite\"", "\"printerName\": \"Counter\"");
+            File.WriteAllText("test.txt", "Counter\nPDFLite\n");
+            HelperPrintConfig.load();
+
+            PrintJobTests.printBill(request, 1);
+        }
+
+        /// <summary>
+        /// Lets the window manager and the form handle what the test did.
+        /// </summary>
+        static void settle()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void windowHidesOnCloseAndMinimiseAndTogglesTheConsole()
+        {
+            int toggled = 0;
+            using (Form1 form = new Form1())
+            {
+                form.toggleConsoleCallback = () => toggled++;
+                Assert.False(form.Visible);
+
+                form.toggleVisibleAndTaskbar();
+                settle();
+                Assert.True(form.Visible && form.ShowInTaskbar);
+                ((Button)form.Controls["buttonToggleConsole"]).PerformClick();
+                Assert.Equal(1, toggled);
+
+                form.Close();
+                Assert.False(form.Visible || form.ShowInTaskbar || form.IsDisposed);
+
+                form.toggleVisibleAndTaskbar();
+                settle();
+                form.WindowState = FormWindowState.Minimized;
+                settle();
+                Assert.False(form.Visible || form.ShowInTaskbar);
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+            }
+        }
+    }
+}
