@@ -25,6 +25,13 @@ namespace Spire.Pdf
         /// </summary>
         internal const int Resolution = 203;
 
+        /// <summary>
+        /// Mono's printing keeps its printers and the spool file of the job it prints in static
+        /// fields that it does not guard: two documents made or printed at once can fail, or one
+        /// reaches the printer empty. One document at a time is made or printed.
+        /// </summary>
+        private static readonly object printing = new object();
+
         private String loadedFileName;
 
         public PdfPageCollection Pages { get; } = new PdfPageCollection();
@@ -37,29 +44,40 @@ namespace Spire.Pdf
 
         /// <summary>
         /// Prints every page's images at their actual size, a page per sheet, on the printer that
-        /// PrinterName names when printing starts.
+        /// PrinterName names when printing starts, with the PrintController set on it.
         /// </summary>
         public PrintDocument PrintDocument
         {
             get
             {
-                PrintDocument printDocument = new PrintDocument();
-                int pageIndex = 0;
+                PrintDocument printDocument;
+                lock (printing)
+                {
+                    printDocument = new PrintDocument();
+                }
                 printDocument.BeginPrint += (sender, e) =>
                 {
-                    printDocument.PrinterSettings.PrinterName = PrinterName;
-                    pageIndex = 0;
-                };
-                printDocument.PrintPage += (sender, e) =>
-                {
-                    e.Graphics.PageUnit = GraphicsUnit.Point;
-                    foreach (PdfCanvas.DrawnImage drawn in Pages[pageIndex].Canvas.Images)
+                    // Mono sends a document to the printer after its EndPrint event, so the pages go
+                    // through a document of their own, made and printed under the lock; this one stops.
+                    e.Cancel = true;
+                    lock (printing)
                     {
-                        SizeF size = drawn.Size;
-                        e.Graphics.DrawImage(drawn.Image.Image, drawn.Location.X, drawn.Location.Y, size.Width, size.Height);
+                        PrintDocument pages = new PrintDocument();
+                        pages.PrinterSettings.PrinterName = PrinterName;
+                        pages.PrintController = printDocument.PrintController;
+                        int pageIndex = 0;
+                        pages.PrintPage += (pagesSender, page) =>
+                        {
+                            page.Graphics.PageUnit = GraphicsUnit.Point;
+                            foreach (PdfCanvas.DrawnImage drawn in Pages[pageIndex].Canvas.Images)
+                            {
+                                page.Graphics.DrawImage(drawn.Image.Image, drawn.Location.X, drawn.Location.Y, drawn.Size.Width, drawn.Size.Height);
+                            }
+                            pageIndex++;
+                            page.HasMorePages = pageIndex < Pages.Count;
+                        };
+                        pages.Print();
                     }
-                    pageIndex++;
-                    e.HasMorePages = pageIndex < Pages.Count;
                 };
                 return printDocument;
             }
