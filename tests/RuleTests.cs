@@ -74,7 +74,7 @@ namespace tests
                 File.WriteAllText("../_10000000" + i + "_.xls", "");
             }
 
-            WebServerBillPrint.WrapperThreadForReceivedString(request);
+            PrintJobTests.printBill(request, 1);
 
             String[] kept = Directory.GetFiles("..", "*.xls").Select(Path.GetFileName).OrderBy(f => f).ToArray();
             Assert.Equal(21, kept.Length);

@@ -23,17 +23,21 @@ namespace tests
         public void startedProgramAnswersAndPrintsABill()
         {
             String request = Machine.request("tax-bill.json");
+            String departments = Machine.request("department.json");
             File.Delete("test.txt");
             String[] printed = Machine.queue("PDFLite");
             ProcessStartInfo start = new ProcessStartInfo("mono", "print_listener.exe")
             {
-                WorkingDirectory = Machine.ExeFolder, UseShellExecute = false, RedirectStandardInput = true
+                WorkingDirectory = Machine.ExeFolder, UseShellExecute = false,
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
             };
             using (Process program = Process.Start(start))
             using (HttpClient client = new HttpClient())
             {
                 try
                 {
+                    program.BeginOutputReadLine();
+                    program.BeginErrorReadLine();
                     program.StandardInput.WriteLine("a");
                     String answer = null;
                     for (int i = 0; i < 60 && answer == null; i++)
@@ -48,13 +52,17 @@ namespace tests
                         }
                     }
                     Assert.StartsWith("<HTML><BODY>My web page.", answer);
-                    Assert.StartsWith("<HTML><BODY>My web page.", post(client, "http://localhost:8080/departmentPrint/", Machine.request("department.json")));
+                    Assert.Equal(2, Machine.printed("PDFLite", printed, 2).Length);
+                    Assert.StartsWith("<HTML><BODY>My web page.", post(client, "http://localhost:8080/departmentPrint/", departments));
                     Assert.Equal(3, Machine.printed("PDFLite", printed, 3).Length);
                     Assert.False(program.HasExited);
                 }
                 finally
                 {
-                    if (!program.HasExited) program.Kill();
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
                 }
             }
         }
@@ -70,7 +78,7 @@ namespace tests
         }
 
         /// <summary>
-        /// Lets the window manager and the form handle what the test did.
+        /// Lets the window manager and the form handle what the test did, for a second.
         /// </summary>
         static void settle()
         {
@@ -92,18 +100,21 @@ namespace tests
 
                 form.toggleVisibleAndTaskbar();
                 settle();
-                Assert.True(form.Visible && form.ShowInTaskbar);
+                Assert.True(form.Visible && form.ShowInTaskbar, "shown");
                 ((Button)form.Controls["buttonToggleConsole"]).PerformClick();
                 Assert.Equal(1, toggled);
 
                 form.Close();
-                Assert.False(form.Visible || form.ShowInTaskbar || form.IsDisposed);
+                Assert.False(form.Visible || form.ShowInTaskbar || form.IsDisposed, "closed");
 
                 form.toggleVisibleAndTaskbar();
                 settle();
                 form.WindowState = FormWindowState.Minimized;
-                settle();
-                Assert.False(form.Visible || form.ShowInTaskbar);
+                for (int i = 0; i < 5 && form.Visible; i++)
+                {
+                    settle();
+                }
+                Assert.False(form.Visible || form.ShowInTaskbar, "minimised");
                 Assert.Equal(FormWindowState.Normal, form.WindowState);
             }
         }
