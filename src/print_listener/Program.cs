@@ -42,6 +42,9 @@ namespace print_listener
                 consoleVisible = !consoleVisible;
                 ShowWindow(GetConsoleWindow(), consoleVisible ? 5 : 0);
             };
+            // Exit Printing ends the process at once; the form and its tray icon are disposed first,
+            // so that no finalizer is left to reach the window system (Mono hangs on that one).
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => form.Dispose();
             Application.Run();
         }
     }
