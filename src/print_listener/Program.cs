@@ -43,7 +43,7 @@ namespace print_listener
                 ShowWindow(GetConsoleWindow(), consoleVisible ? 5 : 0);
             };
             // Exit Printing ends the process at once; the form and its tray icon are disposed first,
-            // so that no finalizer is left to reach the window system (Mono hangs on that one).
+            // so that their finalizers do not reach the window system while Mono shuts down.
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => form.Dispose();
             Application.Run();
         }
