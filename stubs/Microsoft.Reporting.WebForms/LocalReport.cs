@@ -22,6 +22,13 @@ namespace Microsoft.Reporting.WebForms
 
         private readonly Dictionary<String, String> parameterValues = new Dictionary<String, String>();
 
+        /// <summary>
+        /// The template read from loadedPath, read once for all that asks for it.
+        /// </summary>
+        private XDocument loaded;
+
+        private String loadedPath;
+
         static LocalReport()
         {
             GlobalFontSettings.FontResolver = new DejaVuFontResolver();
@@ -74,7 +81,12 @@ namespace Microsoft.Reporting.WebForms
 
         private XDocument definition()
         {
-            return XDocument.Load(ReportPath);
+            if (loadedPath != ReportPath)
+            {
+                loaded = XDocument.Load(ReportPath);
+                loadedPath = ReportPath;
+            }
+            return loaded;
         }
 
         private IEnumerable<XElement> elements(XContainer container, String localName)
