@@ -72,7 +72,7 @@ namespace tests
         {
             String request = Machine.request("abb-bill.json").Replace("\"printerName\": \"PDFLite\"", "\"printerName\": \"Counter\"");
             File.WriteAllText("test.txt", "Counter\nPDFLite\n");
-            HelperPrintConfig.load();
+            Assert.Contains("There were 1 lines.", Machine.console(HelperPrintConfig.load));
 
             PrintJobTests.printBill(request, 1);
         }

@@ -78,6 +78,7 @@ namespace print_listener.part_print_config
                 value = file.ReadLine();
                 if (name == null || value == null) { break; }
                 printerMap.Add(name, value);                
+                counter++;
             }
 
             file.Close();
