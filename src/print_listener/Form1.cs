@@ -32,12 +32,12 @@ namespace print_listener
             toggleConsoleCallback();
         }
         /// <summary>
-        /// ShowInTaskbar follows visibility, so a hidden form leaves no taskbar button.
+        /// ShowInTaskbar follows visibility, so a hidden form leaves no taskbar button. It changes
+        /// before Visible does, as changing it recreates the window.
         /// </summary>
         public void toggleVisibleAndTaskbar()
         {
-            this.Visible = !this.Visible;
-            if (this.Visible)
+            if (!this.Visible)
             {
                 ShowInTaskbar = true;
             }
@@ -45,14 +45,16 @@ namespace print_listener
             {
                 ShowInTaskbar = false;
             }
+            this.Visible = !this.Visible;
         }
 
         /// <summary>
-        /// Environment.Exit ends the process with code 1 right away, without waiting for queued
-        /// requests.
+        /// The tray icon is taken out of the tray first. Environment.Exit ends the process with
+        /// code 1 right away, without waiting for queued requests.
         /// </summary>
         public void exitProgram()
         {
+            notifyIconMainForm.Dispose();
             Application.Exit();
             Environment.Exit(1);
         }

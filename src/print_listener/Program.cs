@@ -42,9 +42,6 @@ namespace print_listener
                 consoleVisible = !consoleVisible;
                 ShowWindow(GetConsoleWindow(), consoleVisible ? 5 : 0);
             };
-            // Exit Printing ends the process at once; the form and its tray icon are disposed first,
-            // so that their finalizers do not reach the window system while Mono shuts down.
-            AppDomain.CurrentDomain.ProcessExit += (sender, e) => form.Dispose();
             Application.Run();
         }
     }
