@@ -33,7 +33,8 @@ namespace print_listener
         }
         /// <summary>
         /// ShowInTaskbar follows visibility, so a hidden form leaves no taskbar button. It changes
-        /// before Visible does, as changing it recreates the window.
+        /// before Visible does, as changing it recreates the window, and the waiting messages are
+        /// handled in between so that the recreated window has settled before it is shown or hidden.
         /// </summary>
         public void toggleVisibleAndTaskbar()
         {
@@ -45,6 +46,7 @@ namespace print_listener
             {
                 ShowInTaskbar = false;
             }
+            Application.DoEvents();
             this.Visible = !this.Visible;
         }
 
