@@ -12,7 +12,7 @@ namespace tests
 {
     /// <summary>
     /// The rules that the print jobs rest on: the bill headings, the grouping of department items,
-    /// the trim of old exports and the report's parameter check.
+    /// a department slip that fails, the trim of old exports and the report's parameter check.
     /// </summary>
     public class RuleTests
     {
@@ -53,12 +53,25 @@ namespace tests
                 + "'a': {'printerName': 'P1', 'departmentPrintParameterViewModel': {'department': 'Kitchen', 'tableName': 'T1'},"
                 + "      'listDepartmentPrintItemViewModel': [{'sno': '1', 'quantity': '2'}, {'sno': '2', 'quantity': '1'}]},"
                 + "'b': {'printerName': 'P2', 'departmentPrintParameterViewModel': {'department': 'Kitchen', 'tableName': 'T2'},"
-                + "      'listDepartmentPrintItemViewModel': [{'sno': '3', 'quantity': '4'}]}}}}");
+                + "      'listDepartmentPrintItemViewModel': [{'sno': '3', 'quantity': '4'}]},"
+                + "'c': {'printerName': 'P3', 'departmentPrintParameterViewModel': {'department': 'Bar'}, 'listDepartmentPrintItemViewModel': []}}}}");
 
             DepartmentPrintViewModel kitchen = Assert.Single(slips.dictDepartmentPrintViewModel.Values);
             Assert.Equal(new[] { "1", "2", "3" }, kitchen.listDepartmentPrintItemViewModel.Select(i => i.sno));
             Assert.Equal("T1", kitchen.departmentPrintParameterViewModel.tableName);
             Assert.Equal("P2", kitchen.printerName);
+        }
+
+        [Fact]
+        public void departmentSlipThatFailsIsNotPrintedAndTheOthersAre()
+        {
+            String request = Machine.request("department.json").Replace("\"printerName\": \"PDFLite\"", "\"printerName\": \"NoSuchPrinter\"");
+            String[] barPrinted = Machine.queue("BarPrinter");
+
+            String console = Machine.console(() => WebServerDepartmentPrint.WrapperThreadForReceivedString(request));
+
+            Assert.Equal(2, console.Split(new[] { "Not Printed on printer" }, StringSplitOptions.None).Length - 1);
+            Assert.Single(Machine.printed("BarPrinter", barPrinted, 1));
         }
 
         [Fact]
@@ -93,7 +106,7 @@ namespace tests
             bill.setBillPrintViewModel(WebServerBillPrint.makeBillPrintViewModelFromJsonStr(Machine.request("abb-bill.json")));
             Directory.SetCurrentDirectory(Path.Combine(folder, "a", "b"));
 
-            String console = Machine.console(() => new ReportPrinterMethod().run("PDFLite", "broken.rdlc", bill.loadData(), bill.createReportParameters()));
+            String console = Machine.console(() => Assert.Throws<ArgumentException>(() => new ReportPrinterMethod().run("PDFLite", "broken.rdlc", bill.loadData(), bill.createReportParameters())));
 
             Assert.Contains("cashier", console);
             Assert.Empty(Directory.GetFiles(Path.Combine(folder, "a")));

@@ -52,6 +52,8 @@ namespace tests
                         }
                     }
                     Assert.StartsWith("<HTML><BODY>My web page.", answer);
+                    post(client, "http://localhost:8080/test/", "");
+                    post(client, "http://localhost:8080/departmentPrint/", "{}");
                     Assert.Equal(2, Machine.printed("PDFLite", printed, 2).Length);
                     Assert.StartsWith("<HTML><BODY>My web page.", post(client, "http://localhost:8080/departmentPrint/", departments));
                     Assert.Equal(3, Machine.printed("PDFLite", printed, 3).Length);

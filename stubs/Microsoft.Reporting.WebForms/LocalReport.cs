@@ -16,7 +16,7 @@ using PdfSharp.Pdf;
 
 namespace Microsoft.Reporting.WebForms
 {
-    public class LocalReport
+    public class LocalReport : IDisposable
     {
         private const double Margin = 8;
 
@@ -54,6 +54,16 @@ namespace Microsoft.Reporting.WebForms
             {
                 throw new ArgumentException("The report parameter '" + missing + "' of " + ReportPath + " is not given");
             }
+        }
+
+        /// <summary>
+        /// Lets go of the template and the parameter values.
+        /// </summary>
+        public void Dispose()
+        {
+            loaded = null;
+            loadedPath = null;
+            parameterValues.Clear();
         }
 
         public ReportPageSettings GetDefaultPageSettings()

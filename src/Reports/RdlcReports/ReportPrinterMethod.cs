@@ -664,8 +664,8 @@ namespace Reports.RdlcReports
 
         /// <summary>
         /// Entry point. The report path is resolved two folders up from the working directory. Any
-        /// exception in loading, parameters or export is written to the console and swallowed, so
-        /// callers never see a failure.
+        /// exception in loading, parameters or export is written to the console and thrown on to
+        /// the caller. The report is disposed either way.
         /// </summary>
         public void run(string printerName, string reportNameWithPath,
         DataTable dataTable, ReportParameter[] rpArray,
@@ -692,7 +692,8 @@ namespace Reports.RdlcReports
                 Export(report, printerName);
 
             }
-            catch (Exception e) { Console.Write(e); }
+            catch (Exception e) { Console.Write(e); throw; }
+            finally { report.Dispose(); }
         }
 
 

@@ -38,8 +38,12 @@ namespace print_listener.part_webserver_print {
         public static void WrapperThreadForReceivedString(string str) {
             Console.Write(str);
             Console.WriteLine("");
-            var bpvm = makeBillPrintViewModelFromJsonStr(str);
-            PerformBillPrintOn(bpvm);
+            try {
+                var bpvm = makeBillPrintViewModelFromJsonStr(str);
+                PerformBillPrintOn(bpvm);
+            } catch (Exception e) {
+                Console.WriteLine(e);
+            }
         }
 
         private static string PerformBillPrintOn(print_listener.PrintViewModels.BillPrintViewModel bpvm) {

@@ -40,8 +40,12 @@ namespace print_listener.part_webserver_print {
         public static void WrapperThreadForReceivedString(string x) {
             Console.Write(x);
             Console.WriteLine("");
-            var dictDepartmentViewModel = makePrintViewModelFromJsonStr(x);
-            PerformPrintOn(dictDepartmentViewModel);
+            try {
+                var dictDepartmentViewModel = makePrintViewModelFromJsonStr(x);
+                PerformPrintOn(dictDepartmentViewModel);
+            } catch (Exception e) {
+                Console.WriteLine(e);
+            }
         }
 
         private static string PerformPrintOn(DictDepartmentPrintViewModel dictDepartmentPrintVM) {
@@ -53,8 +57,12 @@ namespace print_listener.part_webserver_print {
                 string departPrinterName = departmentPrintVM.printerName;
                 bool isPrint = false;
                 if (departPrinterName != null && departPrinterName != "") {
-                    departmentBill.printOnPrinter(departPrinterName, "medium");
-                    isPrint = true;
+                    try {
+                        departmentBill.printOnPrinter(departPrinterName, "medium");
+                        isPrint = true;
+                    } catch (Exception e) {
+                        Console.WriteLine(e);
+                    }
                 }
                 if (isPrint) {
                     Console.WriteLine("Printed on printer");
@@ -124,6 +132,10 @@ namespace print_listener.part_webserver_print {
                 DepartmentPrintParameterViewModel departmentPrintParameterViewModel = billPItemPara.ToObject<DepartmentPrintParameterViewModel>();
                 foreach (JToken iitem in lstDepartPrintItemVM) {
                     dictDepartmentPrintViewModel.addItem(departmentPrintParameterViewModel, iitem.ToObject<DepartmentPrintItemViewModel>());
+                }
+                // A department that no item has reached has no slip to print.
+                if (!dictDepartmentPrintViewModel.dictDepartmentPrintViewModel.ContainsKey(departmentPrintParameterViewModel.department)) {
+                    continue;
                 }
                 DepartmentPrintViewModel departmentPrintViewModel = dictDepartmentPrintViewModel.dictDepartmentPrintViewModel[departmentPrintParameterViewModel.department];
                 departmentPrintViewModel.printerName = HelperPrintConfig.getRealPrinterName(df.ToObject<string>());

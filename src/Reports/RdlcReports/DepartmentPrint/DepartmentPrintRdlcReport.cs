@@ -113,19 +113,16 @@ namespace Reports.RdlcReports.DepartmentPrint
 
         /// <summary>
         /// The paper size picks the template file, for example "medium" loads
-        /// DepartmentPrint_medium.rdlc. An unknown size fails inside run and is only logged.
+        /// DepartmentPrint_medium.rdlc. An unknown size fails inside run, which logs it and throws.
         /// </summary>
         public int printOnPrinter(string printerName,
          string paperSize = "medium")
         {
-            ReportPrinterMethod r = new ReportPrinterMethod();
-
-            r.run(printerName, String.Format(@"Reports\RdlcReports\DepartmentPrint\DepartmentPrint_{0}.rdlc", paperSize)
-                , this.loadData(), this.createReportParameters());
-
-            // Dispose is skipped if loadData or createReportParameters throws first, since there
-            // is no using or finally.
-            r.Dispose();
+            using (ReportPrinterMethod r = new ReportPrinterMethod())
+            {
+                r.run(printerName, String.Format(@"Reports\RdlcReports\DepartmentPrint\DepartmentPrint_{0}.rdlc", paperSize)
+                    , this.loadData(), this.createReportParameters());
+            }
             return 0;
         }
     }

@@ -126,11 +126,11 @@ namespace Reports.RdlcReports.Bill.AbbBill
         /// </summary>
         public int printOnPrinter(string printerName , string paperSize = "medium")
         {
-            ReportPrinterMethod r = new ReportPrinterMethod();
-            r.run(printerName, string.Format(@"Reports\RdlcReports\Bill\AbbBill\AbbBill_{0}.rdlc" ,paperSize),
-                loadData(), createReportParameters() ,"DataSet" );
-            
-            r.Dispose();
+            using (ReportPrinterMethod r = new ReportPrinterMethod())
+            {
+                r.run(printerName, string.Format(@"Reports\RdlcReports\Bill\AbbBill\AbbBill_{0}.rdlc" ,paperSize),
+                    loadData(), createReportParameters() ,"DataSet" );
+            }
             return 0;
         }
     }

@@ -129,22 +129,21 @@ namespace Reports.RdlcReports.Bill.TaxBill
         }
 
         /// <summary>
-        /// Loads TaxBill_&lt;paperSize&gt;.rdlc. Errors in loading or printing are swallowed by
-        /// run, so a return of 0 does not mean the bill was printed.
+        /// Loads TaxBill_&lt;paperSize&gt;.rdlc. Errors in loading or printing are thrown on by
+        /// run.
         /// </summary>
         public int printOnPrinter(string printerName,
          string paperSize = "medium")
         {
-            ReportPrinterMethod r = new ReportPrinterMethod();
-
-            r.run(
-                printerName,
-                String.Format(@"Reports\RdlcReports\Bill\TaxBill\TaxBill_{0}.rdlc", paperSize)
-                , this.loadData(),
-                this.createReportParameters()
-            );
-
-            r.Dispose();
+            using (ReportPrinterMethod r = new ReportPrinterMethod())
+            {
+                r.run(
+                    printerName,
+                    String.Format(@"Reports\RdlcReports\Bill\TaxBill\TaxBill_{0}.rdlc", paperSize)
+                    , this.loadData(),
+                    this.createReportParameters()
+                );
+            }
             return 0;
         }
 
