@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -77,6 +78,43 @@ namespace tests
             Assert.Contains("There were 1 lines.", Machine.console(HelperPrintConfig.load));
 
             PrintJobTests.printBill(request, 1);
+        }
+
+        /// <summary>
+        /// Answers the print dialog that setup opens for each name with OK, the second time on
+        /// PDFLite.
+        /// </summary>
+        [Fact]
+        public void setupTakesTheLastPrinterChosenForARepeatedName()
+        {
+            int dialogs = 0;
+            TextReader input = Console.In;
+            Console.SetIn(new StringReader("Kitchen\nKitchen\na\n"));
+            using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.Text == "Print").ToArray())
+                    {
+                        if (++dialogs == 2)
+                        {
+                            dialog.Controls[0].Controls.OfType<ComboBox>().Single().Text = "PDFLite";
+                        }
+                        dialog.AcceptButton.PerformClick();
+                    }
+                };
+                answer.Start();
+                try
+                {
+                    Assert.Equal(1, new HelperPrintConfig().setup());
+                }
+                finally
+                {
+                    Console.SetIn(input);
+                }
+            }
+            Assert.Equal(2, dialogs);
+            Assert.Equal("PDFLite", HelperPrintConfig.getRealPrinterName("Kitchen"));
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace print_listener.part_print_config
                 counter = 1;
                 realPrinterName = this.selectPrinter();
 
-                printerMap.Add(arbitraryPrinterName, realPrinterName);
+                printerMap[arbitraryPrinterName] = realPrinterName;
                 Console.WriteLine(arbitraryPrinterName + " ==> " + realPrinterName);
                 Console.WriteLine("     ");
                 Console.WriteLine("     ");
@@ -77,7 +77,7 @@ namespace print_listener.part_print_config
                 name = file.ReadLine();
                 value = file.ReadLine();
                 if (name == null || value == null) { break; }
-                printerMap.Add(name, value);                
+                printerMap[name] = value;
                 counter++;
             }
 
