@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -147,8 +148,14 @@ namespace tests
                 form.Close();
                 Assert.False(form.Visible || form.ShowInTaskbar || form.IsDisposed, "closed");
 
-                form.toggleVisibleAndTaskbar();
+                // A double-click on the tray icon raises Click at its first release, then MouseDoubleClick.
+                NotifyIcon icon = (NotifyIcon)typeof(Form1).GetField("notifyIconMainForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                foreach (String raise in new[] { "OnClick", "OnMouseDoubleClick" })
+                {
+                    typeof(NotifyIcon).GetMethod(raise, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(icon, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+                }
                 settle();
+                Assert.True(form.Visible, "double-clicked");
                 form.WindowState = FormWindowState.Minimized;
                 for (int i = 0; i < 5 && form.Visible; i++)
                 {

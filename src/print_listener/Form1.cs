@@ -63,9 +63,16 @@ namespace print_listener
 
         #region NotifyIcon Things
 
+        /// <summary>
+        /// The first click of a double-click has toggled the window through Click already, so the
+        /// double-click only shows a hidden window.
+        /// </summary>
         private void notifyIconMainForm_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            toggleVisibleAndTaskbar();
+            if (!this.Visible)
+            {
+                toggleVisibleAndTaskbar();
+            }
         }
 
         private void notifyIconMainForm_Click(object sender, EventArgs e)
