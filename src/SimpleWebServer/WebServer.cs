@@ -34,16 +34,16 @@ namespace SimpleWebServer
 
             _responderMethod = method;
 
-            // Any start failure, such as the port already being taken, shows a message and ends
+            // Any start failure, such as the port already being taken, shows its message and ends
             // the process with exit code 1. The constructor never returns with a stopped listener.
             try
             {
                 _listener.Start();
                 
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                System.Windows.Forms.MessageBox.Show("port already used", "Maybe service already running");
+                System.Windows.Forms.MessageBox.Show(e.Message, "Maybe service already running");
                 System.Windows.Forms.Application.Exit();
                 Environment.Exit(1);
             }

@@ -89,11 +89,15 @@ namespace print_listener
         }
 
         /// <summary>
-        /// Closing is always cancelled and the window only hides, so the program ends only through
-        /// exitProgram.
+        /// Closing is cancelled and the window only hides, so the program ends only through
+        /// exitProgram, or when Windows logs off or shuts down.
         /// </summary>
         private void Form1_FormClosing_1(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason == CloseReason.WindowsShutDown)
+            {
+                return;
+            }
             e.Cancel = true;
             toggleVisibleAndTaskbar();
         }

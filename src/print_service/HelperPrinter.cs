@@ -54,6 +54,8 @@ namespace print_service
             pd.PrinterSettings.PrinterName = argStrPrinterName;
             pd.PrintPage += new PrintPageEventHandler(PrintTextFileHandler);
             pd.Print();
+            pd.Dispose();
+            verdana10Font.Dispose();
 
             if (reader != null) {
                 reader.Close();
@@ -92,7 +94,7 @@ namespace print_service
             }
 
             // If more lines exist, print another page.
-            if (line != null)
+            if (reader.Peek() != -1)
                 ppeArgs.HasMorePages = true;
             else
                 ppeArgs.HasMorePages = false;

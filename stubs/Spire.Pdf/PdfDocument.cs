@@ -122,6 +122,20 @@ namespace Spire.Pdf
         }
 
         /// <summary>
+        /// Lets go of the images drawn on the pages.
+        /// </summary>
+        public void Close()
+        {
+            foreach (PdfPageBase page in Pages)
+            {
+                foreach (PdfCanvas.DrawnImage drawn in page.Canvas.Images)
+                {
+                    drawn.Image.Image.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
         /// Writes the pages, with the images drawn on them, as a PDF.
         /// </summary>
         public void SaveToFile(String fileName)

@@ -201,6 +201,8 @@ namespace Reports.RdlcReports
             printDoc.PrintController = new System.Drawing.Printing.StandardPrintController();
 
             printDoc.Print();
+            count.Close();
+            doc.Close();
         }
 
 
