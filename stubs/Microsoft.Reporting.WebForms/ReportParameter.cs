@@ -35,11 +35,4 @@ namespace Microsoft.Reporting.WebForms
     {
         public System.Drawing.Printing.PaperSize PaperSize { get; internal set; }
     }
-
-    /// <summary>
-    /// A rendering warning. This stand-in renders none; the program only declares an array of them.
-    /// </summary>
-    public class Warning
-    {
-    }
 }

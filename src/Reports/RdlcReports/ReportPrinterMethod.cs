@@ -64,8 +64,8 @@ namespace Reports.RdlcReports
         private Stream CreateStream(string name, string fileNameExtension, Encoding encoding, string mimeType, bool willSeek)
         {
             string baseDir = @"..\";
-            string xonvenTimeStamp = getFileNameTimeStamp();
-            string ret = baseDir + name + '_' + xonvenTimeStamp + '_' + "." + fileNameExtension;
+            string timeStamp = getFileNameTimeStamp();
+            string ret = baseDir + name + '_' + timeStamp + '_' + "." + fileNameExtension;
             // Both fields hold only the last stream's path. After a multi-page render they name
             // the final page.
             tiffFileName = ret;
@@ -132,16 +132,16 @@ namespace Reports.RdlcReports
         {
 
         }
-        private void printPdfFile14234orginal(
+        private void printPdfFileOriginal(
             String fileName, string printerName)
         {
-            PdfDocument count = new PdfDocument();
+            PdfDocument loadedPdf = new PdfDocument();
 
-            count.LoadFromFile(fileName);
+            loadedPdf.LoadFromFile(fileName);
 
-            count.PrinterName = printerName;
+            loadedPdf.PrinterName = printerName;
 
-            System.Drawing.Printing.PrintDocument printDoc = count.PrintDocument;
+            System.Drawing.Printing.PrintDocument printDoc = loadedPdf.PrintDocument;
             printDoc.Print();
         }
 
@@ -154,18 +154,18 @@ namespace Reports.RdlcReports
          String fileName, string printerName)
         {
 
-            PdfDocument count = new PdfDocument();
+            PdfDocument loadedPdf = new PdfDocument();
 
 
-            count.PageScaling = PdfPrintPageScaling.ActualSize;
+            loadedPdf.PageScaling = PdfPrintPageScaling.ActualSize;
 
-            count.LoadFromFile(fileName);
+            loadedPdf.LoadFromFile(fileName);
 
-            count.PrinterName = printerName;
+            loadedPdf.PrinterName = printerName;
 
 
 
-            int pageCount = count.Pages.Count;
+            int pageCount = loadedPdf.Pages.Count;
 
 
 
@@ -176,7 +176,7 @@ namespace Reports.RdlcReports
             for (int i = 0; i < pageCount; i++)
             {
 
-                Image bmp = count.SaveAsImage(i, PdfImageType.Bitmap);
+                Image bmp = loadedPdf.SaveAsImage(i, PdfImageType.Bitmap);
                 PdfImage image = PdfImage.FromImage(bmp);
 
                 PdfUnitConvertor unitCvtr = new PdfUnitConvertor();
@@ -201,7 +201,7 @@ namespace Reports.RdlcReports
             printDoc.PrintController = new System.Drawing.Printing.StandardPrintController();
 
             printDoc.Print();
-            count.Close();
+            loadedPdf.Close();
             doc.Close();
         }
 
@@ -211,12 +211,12 @@ namespace Reports.RdlcReports
             // full path to the pdffile to print
             String fileName, string printerName)
         {
-            PdfDocument count = new PdfDocument();
-            count.PageScaling = PdfPrintPageScaling.ActualSize;
-            count.LoadFromFile(fileName);
-            count.PrinterName = printerName;
+            PdfDocument loadedPdf = new PdfDocument();
+            loadedPdf.PageScaling = PdfPrintPageScaling.ActualSize;
+            loadedPdf.LoadFromFile(fileName);
+            loadedPdf.PrinterName = printerName;
 
-            int pageCount = count.Pages.Count;
+            int pageCount = loadedPdf.Pages.Count;
 
             PdfDocument doc = new PdfDocument();
 
@@ -225,7 +225,7 @@ namespace Reports.RdlcReports
             for (int i = 0; i < pageCount; i++)
             {
 
-                Image bmp = count.SaveAsImage(i, PdfImageType.Bitmap);
+                Image bmp = loadedPdf.SaveAsImage(i, PdfImageType.Bitmap);
 
                 int pageWidth = bmp.Width;
                 int pageHeight = bmp.Height;
@@ -250,16 +250,16 @@ namespace Reports.RdlcReports
          String fileName, string printerName)
         {
 
-            PdfDocument count = new PdfDocument();
+            PdfDocument loadedPdf = new PdfDocument();
 
 
-            count.PageScaling = PdfPrintPageScaling.ActualSize;
+            loadedPdf.PageScaling = PdfPrintPageScaling.ActualSize;
 
-            count.LoadFromFile(fileName);
+            loadedPdf.LoadFromFile(fileName);
 
-            count.PrinterName = printerName;
+            loadedPdf.PrinterName = printerName;
 
-            PrintDocument printDoc = count.PrintDocument;
+            PrintDocument printDoc = loadedPdf.PrintDocument;
             printDoc.PrintController = new System.Drawing.Printing.StandardPrintController();
 
             printDoc.Print();
@@ -271,16 +271,16 @@ namespace Reports.RdlcReports
           String fileName, string printerName)
         {
 
-            PdfDocument count = new PdfDocument();
+            PdfDocument loadedPdf = new PdfDocument();
 
 
-            count.PageScaling = PdfPrintPageScaling.ActualSize;
+            loadedPdf.PageScaling = PdfPrintPageScaling.ActualSize;
 
-            count.LoadFromFile(fileName);
+            loadedPdf.LoadFromFile(fileName);
 
-            count.PrinterName = printerName;
+            loadedPdf.PrinterName = printerName;
 
-            PrintDocument printDoc = count.PrintDocument;
+            PrintDocument printDoc = loadedPdf.PrintDocument;
         
             // Start the printing process
             printDoc.Print();
@@ -328,8 +328,8 @@ namespace Reports.RdlcReports
         private void Export(LocalReport report, String printerName)
         {
             // The phInInch and pwInInch fields are what PrintPage uses to size the drawn page.
-            phInInch = (float)(report.GetDefaultPageSettings().PaperSize.Height / (double)100);
-            pwInInch = (float)(report.GetDefaultPageSettings().PaperSize.Width / (double)100);
+            phInInch = (float)(report.GetDefaultPageSettings().PaperSize.Height / 100.0);
+            pwInInch = (float)(report.GetDefaultPageSettings().PaperSize.Width / 100.0);
 
 
             string deviceInfo =
@@ -348,11 +348,7 @@ namespace Reports.RdlcReports
           "</DeviceInfo>";
 
 
-            Warning[] warnings;
-
-            byte[] bytes;
-
-            bytes = report.Render("Excel");
+            byte[] bytes = report.Render("Excel");
             CreateExcel(bytes);
             var bytesPdf = report.Render("Pdf");
             CreatePdf(bytesPdf, printerName);
@@ -366,7 +362,7 @@ namespace Reports.RdlcReports
                 stream.Position = 0;
         }
 
-        private void PrintPage_resizerlafjsdlafjsdajflsdfj(object sender, PrintPageEventArgs ev)
+        private void PrintPage_resizer(object sender, PrintPageEventArgs ev)
         {
             Metafile g = new
                Metafile(m_streams[m_currentPageIndex]);
@@ -378,19 +374,19 @@ namespace Reports.RdlcReports
             ev.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
             ev.Graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.None;
 
-            float a = ev.PageSettings.PrintableArea.Width / (float)100 * ev.Graphics.DpiX;
-            float b = ev.PageSettings.PrintableArea.Height / (float)100 * ev.Graphics.DpiY;
+            float a = ev.PageSettings.PrintableArea.Width / 100f * ev.Graphics.DpiX;
+            float b = ev.PageSettings.PrintableArea.Height / 100f * ev.Graphics.DpiY;
 
-            a = (float)(3) * ev.Graphics.DpiX;
-            b = (float)(6) * ev.Graphics.DpiY;
+            a = 3f * ev.Graphics.DpiX;
+            b = 6f * ev.Graphics.DpiY;
 
 
             RectangleF rectSourceScale =
             new RectangleF(0.0f, 0.0f, g.Width, g.Height);
 
             RectangleF rectDestScale = new RectangleF(
-            (float)0.0f,
-            (float)0.0f,
+            0.0f,
+            0.0f,
 
            a,
              b
@@ -416,7 +412,7 @@ namespace Reports.RdlcReports
 
 
 
-        private void PrintPage_234242342(object sender, PrintPageEventArgs ev)
+        private void PrintPage_unscaled(object sender, PrintPageEventArgs ev)
         {
             Metafile pageImage = new
                Metafile(m_streams[m_currentPageIndex]);
@@ -451,8 +447,8 @@ namespace Reports.RdlcReports
             new RectangleF(0.0f, 0.0f, pageImage.Width, pageImage.Height);
             
             RectangleF rectDestScale = new RectangleF(
-            (float)0.0f,
-            (float)0.0f,
+            0.0f,
+            0.0f,
 
            a,
              b
@@ -530,8 +526,8 @@ namespace Reports.RdlcReports
             new RectangleF(0.0f, 0.0f, pageImage.Width, pageImage.Height);
 
             RectangleF rectDestScale = new RectangleF(
-            (float)0.0f,
-            (float)0.0f,
+            0.0f,
+            0.0f,
 
            a,
              b
@@ -588,8 +584,8 @@ namespace Reports.RdlcReports
             ev.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             ev.Graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
 
-            float a = ev.PageSettings.PrintableArea.Width / (float)100 * ev.Graphics.DpiX;
-            float b = ev.PageSettings.PrintableArea.Height / (float)100 * ev.Graphics.DpiY;
+            float a = ev.PageSettings.PrintableArea.Width / 100f * ev.Graphics.DpiX;
+            float b = ev.PageSettings.PrintableArea.Height / 100f * ev.Graphics.DpiY;
 
 
             float pOffset = 1500f;
@@ -601,8 +597,8 @@ namespace Reports.RdlcReports
             new RectangleF(0.0f, 0.0f, g.Width, g.Height);
 
             RectangleF rectDestScale = new RectangleF(
-            (float)0.0f,
-            (float)0.0f,
+            0.0f,
+            0.0f,
 
            a,
              b
@@ -733,11 +729,11 @@ namespace Reports.RdlcReports
             // Lists files in the folder directly, not subfolders, sorted by name descending. Names
             // built from a Unix-seconds stamp compare as text, so "_999.5_" sorts above
             // "_1000.2_". Newest-first ordering holds only while the stamps have the same digit
-            // count.
-            var newestFile = Directory.GetFiles(dir, extWildCard, SearchOption.TopDirectoryOnly)
+            // loadedPdf.
+            var filesNewestFirst = Directory.GetFiles(dir, extWildCard, SearchOption.TopDirectoryOnly)
                 .OrderByDescending(filename => filename);
 
-            int fileCount = newestFile.Count();
+            int fileCount = filesNewestFirst.Count();
 
             // The first 20 names in that order are kept and every later one is deleted. Calls made
             // before a new file is written leave 20 old files plus the new one, 21 in all.
@@ -745,7 +741,7 @@ namespace Reports.RdlcReports
 
             int k = 1;
 
-            foreach (string tmpDeleteName in newestFile)
+            foreach (string tmpDeleteName in filesNewestFirst)
             {
                 // With 20 or fewer matches nothing is deleted. This check is the same on every
                 // pass, so it either ends the loop at once or never does.
