@@ -16,8 +16,8 @@ namespace print_service
         Font verdana10Font;
         StreamReader reader;
 
-        public void prepareStart(string printerName, string strArg1) {
-            method3(printerName, strArg1);
+        public void prepareStart(string printerName, string text) {
+            printText(printerName, text);
             
         }
 
@@ -44,11 +44,11 @@ namespace print_service
         /// carry on from where the previous page stopped. Print returns after all pages are
         /// handled, so the reader can be closed afterwards.
         /// </summary>
-        private  void method3(string argStrPrinterName, string strP1) {
-            Console.WriteLine("printing ==>> " + argStrPrinterName +"=>" + strP1);
-            byte[] bytArray1 = System.Text.Encoding.UTF8.GetBytes(strP1);
-            System.IO.MemoryStream stream1 = new System.IO.MemoryStream(bytArray1);
-            this.reader = new System.IO.StreamReader(stream1);
+        private  void printText(string argStrPrinterName, string text) {
+            Console.WriteLine("printing ==>> " + argStrPrinterName +"=>" + text);
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            MemoryStream stream = new MemoryStream(bytes);
+            this.reader = new StreamReader(stream);
             this.verdana10Font = new Font("Verdana", 10);
             PrintDocument pd = new PrintDocument();
             pd.PrinterSettings.PrinterName = argStrPrinterName;
