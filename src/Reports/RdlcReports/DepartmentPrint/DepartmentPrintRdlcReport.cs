@@ -7,14 +7,14 @@ using System.Data;
 namespace Reports.RdlcReports.DepartmentPrint
 {
     /// <summary>
-    /// Builds kitchen-department order slips. setBillPrintViewModel must be called before loadData,
+    /// Builds kitchen-department order slips. setDepartmentPrintViewModel must be called before loadData,
     /// createReportParameters or printing, or the view model is null.
     /// </summary>
     public class DepartmentPrintRdlcReport
     {
         private DepartmentPrintViewModel departmentPrintViewModel;
 
-        public void setBillPrintViewModel(DepartmentPrintViewModel argDepartmentPrintViewModel)
+        public void setDepartmentPrintViewModel(DepartmentPrintViewModel argDepartmentPrintViewModel)
         {
             this.departmentPrintViewModel = argDepartmentPrintViewModel;
         }

@@ -60,9 +60,7 @@ namespace Reports.RdlcReports.Bill.AbbBill
         /// </summary>
         public ReportParameter[] createReportParameters()
         {
-            BillPrintViewModel billPrintViewModel = this.billPrintViewModel;
             BillPrintParameterViewModel billPrintParameterViewModel = billPrintViewModel.billParameterViewModel;
-            List<BillItemViewModel> listOfBillItemViewModel = billPrintViewModel.listBillItemViewModel;
 
             var rp = new ReportParameter[] 
                 { 

@@ -61,8 +61,6 @@ namespace Reports.RdlcReports.Bill.TaxBill
 
             BillPrintParameterViewModel bp = b.billParameterViewModel;
 
-            List<BillItemViewModel> l = b.listBillItemViewModel;
-
             // The names must match the template's declared parameters exactly, including the
             // spelling "copyOfOrginalText". Null fields are sent as empty strings.
             ReportParameter[] rpArray = new ReportParameter[]
