@@ -76,8 +76,8 @@ namespace SimpleWebServer
                             {
                                 WrapperThreadFunctionRunner(ctx);
                             }
-                            catch (Exception eee) {
-                                Console.Write(eee.ToString());
+                            catch (Exception e) {
+                                Console.Write(e.ToString());
                             }
                             finally
                             {
@@ -114,9 +114,9 @@ namespace SimpleWebServer
                 ctx.Response.ContentLength64 = buf.Length;
                 ctx.Response.OutputStream.Write(buf, 0, buf.Length);
             }
-            catch (Exception eee)
+            catch (Exception e)
             {
-                Console.Write(eee.ToString());
+                Console.Write(e.ToString());
             }
         }
     }

@@ -46,7 +46,7 @@ namespace print_listener.part_webserver_print {
             }
         }
 
-        private static string PerformBillPrintOn(print_listener.PrintViewModels.BillPrintViewModel bpvm) {
+        private static string PerformBillPrintOn(BillPrintViewModel bpvm) {
             if (bpvm.billType == BillingType.TaxBilling) {
                 TaxBillRdlcReport report = new TaxBillRdlcReport();
                 int numberOfPrintCount = Convert.ToInt32(bpvm.billParameterViewModel.PrintParameterViewModel.noOfCopy);
@@ -84,7 +84,7 @@ namespace print_listener.part_webserver_print {
             return "Success";
         }
         
-        public static void ChangeTaxBillCharacterLabel(print_listener.PrintViewModels.BillPrintViewModel bpvm, string firstUnreturnedBillHeading, string otherUnreturnedBillHeading) {
+        public static void ChangeTaxBillCharacterLabel(BillPrintViewModel bpvm, string firstUnreturnedBillHeading, string otherUnreturnedBillHeading) {
 
             if (bpvm.billParameterViewModel.creditNoteNum == null) {
                 ChangeTaxBillUnreturnedCharacter(bpvm, firstUnreturnedBillHeading, otherUnreturnedBillHeading);
@@ -92,7 +92,7 @@ namespace print_listener.part_webserver_print {
                 ChangeTaxBillReturnedCharacter(bpvm);
             }
         }
-        public static void ChangeTaxBillUnreturnedCharacter(print_listener.PrintViewModels.BillPrintViewModel bpvm, string firstBillHeading, string otherBillHeading) {
+        public static void ChangeTaxBillUnreturnedCharacter(BillPrintViewModel bpvm, string firstBillHeading, string otherBillHeading) {
             bpvm.billParameterViewModel.invoiceType = otherBillHeading;
             bpvm.billParameterViewModel.numberOfPrintText = "Number of Print";
             bpvm.billParameterViewModel.invoiceNoText = "Invoice No:";
@@ -101,11 +101,11 @@ namespace print_listener.part_webserver_print {
                     bpvm.billParameterViewModel.invoiceType = firstBillHeading;
                     bpvm.billParameterViewModel.numberOfPrintText = "";
                 }
-            } catch (Exception e) {
+            } catch (Exception) {
 
             }
         }
-        public static void ChangeTaxBillReturnedCharacter(print_listener.PrintViewModels.BillPrintViewModel bpvm) {
+        public static void ChangeTaxBillReturnedCharacter(BillPrintViewModel bpvm) {
             bpvm.billParameterViewModel.invoiceType = "Credit Note";
             bpvm.billParameterViewModel.numberOfPrintText = "Number Of Print";
             bpvm.billParameterViewModel.invoiceNoText = "Ref. Invoice No:";
@@ -116,7 +116,7 @@ namespace print_listener.part_webserver_print {
                     bpvm.billParameterViewModel.invoiceType = "Credit Note";
                     bpvm.billParameterViewModel.numberOfPrintText = "";
                 }
-            } catch (Exception e) {
+            } catch (Exception) {
 
             }
         }
@@ -128,27 +128,25 @@ namespace print_listener.part_webserver_print {
         public static BillPrintViewModel makeBillPrintViewModelFromJsonStr(string argJsonStr) {
 
             JObject json = JObject.Parse(argJsonStr);
-            JObject rss = json;
 
-            var dReceipt = json["Data"]["ReceiptDetail"];
-            var billPItemPara = json["Data"]["billPrintParameterViewModel"];
+            var billParameter = json["Data"]["billPrintParameterViewModel"];
             var lstBillItem = json["Data"]["listBillItemViewModel"];
-            var bilType = json["Data"]["billType"];
-            var printerName = json["Data"]["printerName"];
+            var billTypeToken = json["Data"]["billType"];
+            var printerNameToken = json["Data"]["printerName"];
             List<BillItemViewModel> listBillItemViewModel = new List<BillItemViewModel>();
-            foreach (JToken iitem in lstBillItem) {
-                listBillItemViewModel.Add(iitem.ToObject<BillItemViewModel>());
+            foreach (JToken item in lstBillItem) {
+                listBillItemViewModel.Add(item.ToObject<BillItemViewModel>());
             }
 
-            BillPrintParameterViewModel billPrintParameterViewModel = billPItemPara.ToObject<BillPrintParameterViewModel>();
+            BillPrintParameterViewModel billPrintParameterViewModel = billParameter.ToObject<BillPrintParameterViewModel>();
 
-            string pName = printerName.ToObject<string>();
-            string BilType = bilType.ToObject<string>();
+            string printerName = printerNameToken.ToObject<string>();
+            string billType = billTypeToken.ToObject<string>();
             BillPrintViewModel bpvm = new BillPrintViewModel();
             bpvm.billParameterViewModel = billPrintParameterViewModel;
             bpvm.listBillItemViewModel = listBillItemViewModel;
-            bpvm.printerName = HelperPrintConfig.getRealPrinterName(pName);
-            bpvm.billType = BilType;
+            bpvm.printerName = HelperPrintConfig.getRealPrinterName(printerName);
+            bpvm.billType = billType;
 
             return bpvm;
         }

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Threading;
-using print_listener.part_webserver_print;
 
 namespace print_listener.part_webserver_print {
     class WebServerDepartmentPrint {
@@ -49,16 +48,16 @@ namespace print_listener.part_webserver_print {
         }
 
         private static string PerformPrintOn(DictDepartmentPrintViewModel dictDepartmentPrintVM) {
-            print_listener.PrintViewModels.DepartmentPrintViewModel departmentPrintVM;
+            DepartmentPrintViewModel departmentPrintVM;
             foreach (var item in dictDepartmentPrintVM.dictDepartmentPrintViewModel) {
                 departmentPrintVM = item.Value;
-                DepartmentPrintRdlcReport departmentBill = new DepartmentPrintRdlcReport();
-                departmentBill.setBillPrintViewModel(departmentPrintVM);
+                DepartmentPrintRdlcReport departmentReport = new DepartmentPrintRdlcReport();
+                departmentReport.setDepartmentPrintViewModel(departmentPrintVM);
                 string departPrinterName = departmentPrintVM.printerName;
                 bool isPrint = false;
                 if (departPrinterName != null && departPrinterName != "") {
                     try {
-                        departmentBill.printOnPrinter(departPrinterName, "medium");
+                        departmentReport.printOnPrinter(departPrinterName, "medium");
                         isPrint = true;
                     } catch (Exception e) {
                         Console.WriteLine(e);
@@ -72,7 +71,7 @@ namespace print_listener.part_webserver_print {
             }
             return "Success";
         }
-        private static string PerformPrintOn1(print_listener.PrintViewModels.BillPrintViewModel bpvm) {
+        private static string PerformPrintOn1(BillPrintViewModel bpvm) {
             if (bpvm.billType == BillingType.TaxBilling) {
                 TaxBillRdlcReport report = new TaxBillRdlcReport();
 
@@ -83,7 +82,7 @@ namespace print_listener.part_webserver_print {
                         bpvm.billParameterViewModel.invoiceType = "Tax Invoice";
                         bpvm.billParameterViewModel.numberOfPrintText = "";
                     }
-                } catch (Exception e) {
+                } catch (Exception) {
 
                 }
 
@@ -119,26 +118,25 @@ namespace print_listener.part_webserver_print {
         #region make receipt from JSON String
         public static DictDepartmentPrintViewModel makePrintViewModelFromJsonStr(string argJsonStr) {
             JObject json = JObject.Parse(argJsonStr);
-            JObject rss = json;
             DictDepartmentPrintViewModel dictDepartmentPrintViewModel = new DictDepartmentPrintViewModel();
-            var allDProductItems = json["Data"]["dictDepartmentPrintViewModel"];
-            foreach (JToken dProducts in allDProductItems) {
-                JToken dProductss = dProducts.First;
+            var departmentEntries = json["Data"]["dictDepartmentPrintViewModel"];
+            foreach (JToken departmentEntry in departmentEntries) {
+                JToken departmentJson = departmentEntry.First;
 
-                var df = dProductss["printerName"];
+                var printerNameToken = departmentJson["printerName"];
 
-                var billPItemPara = dProductss["departmentPrintParameterViewModel"];
-                var lstDepartPrintItemVM = dProductss["listDepartmentPrintItemViewModel"];
-                DepartmentPrintParameterViewModel departmentPrintParameterViewModel = billPItemPara.ToObject<DepartmentPrintParameterViewModel>();
-                foreach (JToken iitem in lstDepartPrintItemVM) {
-                    dictDepartmentPrintViewModel.addItem(departmentPrintParameterViewModel, iitem.ToObject<DepartmentPrintItemViewModel>());
+                var departmentParameter = departmentJson["departmentPrintParameterViewModel"];
+                var lstDepartPrintItemVM = departmentJson["listDepartmentPrintItemViewModel"];
+                DepartmentPrintParameterViewModel departmentPrintParameterViewModel = departmentParameter.ToObject<DepartmentPrintParameterViewModel>();
+                foreach (JToken item in lstDepartPrintItemVM) {
+                    dictDepartmentPrintViewModel.addItem(departmentPrintParameterViewModel, item.ToObject<DepartmentPrintItemViewModel>());
                 }
                 // A department that no item has reached has no slip to print.
                 if (!dictDepartmentPrintViewModel.dictDepartmentPrintViewModel.ContainsKey(departmentPrintParameterViewModel.department)) {
                     continue;
                 }
                 DepartmentPrintViewModel departmentPrintViewModel = dictDepartmentPrintViewModel.dictDepartmentPrintViewModel[departmentPrintParameterViewModel.department];
-                departmentPrintViewModel.printerName = HelperPrintConfig.getRealPrinterName(df.ToObject<string>());
+                departmentPrintViewModel.printerName = HelperPrintConfig.getRealPrinterName(printerNameToken.ToObject<string>());
             }
 
 
@@ -150,16 +148,14 @@ namespace print_listener.part_webserver_print {
 
         public static DepartmentPrintViewModel makePrintViewModelFromJsonStr1(string argJsonStr) {
             JObject json = JObject.Parse(argJsonStr);
-            JObject rss = json;
-            var dictDepartmentPrintViewModel = json["dictDepartmentPrintViewModel"];
-            var billPItemPara = json["Data"]["departmentPrintParameterViewModel"];
+            var departmentParameter = json["Data"]["departmentPrintParameterViewModel"];
             var lstBillItem = json["Data"]["listBillItemViewModel"];
             List<DepartmentPrintItemViewModel> listBillItemViewModel = new List<DepartmentPrintItemViewModel>();
-            foreach (JToken iitem in lstBillItem) {
-                listBillItemViewModel.Add(iitem.ToObject<DepartmentPrintItemViewModel>());
+            foreach (JToken item in lstBillItem) {
+                listBillItemViewModel.Add(item.ToObject<DepartmentPrintItemViewModel>());
             }
 
-            DepartmentPrintParameterViewModel departmentPrintParameterViewModel = billPItemPara.ToObject<DepartmentPrintParameterViewModel>();
+            DepartmentPrintParameterViewModel departmentPrintParameterViewModel = departmentParameter.ToObject<DepartmentPrintParameterViewModel>();
             DepartmentPrintViewModel departmentPrintViewModel = new DepartmentPrintViewModel();
             departmentPrintViewModel.departmentPrintParameterViewModel = departmentPrintParameterViewModel;
             departmentPrintViewModel.listDepartmentPrintItemViewModel = listBillItemViewModel;
