@@ -67,7 +67,7 @@ namespace print_listener
             this.Controls.Add(this.buttonToggleConsole);
             this.Name = "Form1";
             this.Text = "Vendrix Print Listener";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing_1);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form1_FormClosed);
             this.Resize += new System.EventHandler(this.Form1_Resize);
             this.ResumeLayout(false);

@@ -92,7 +92,7 @@ namespace print_listener
         /// Closing is cancelled and the window only hides, so the program ends only through
         /// exitProgram, or when Windows logs off or shuts down.
         /// </summary>
-        private void Form1_FormClosing_1(object sender, FormClosingEventArgs e)
+        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (e.CloseReason == CloseReason.WindowsShutDown)
             {

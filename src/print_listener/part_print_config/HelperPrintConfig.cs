@@ -38,8 +38,6 @@ namespace print_listener.part_print_config
         {
             String realPrinterName = "";
             String arbitraryPrinterName = "";
-            String arbitraryConfiguration = "";
-            int balanceNumberOfInput = 0;
             int counter = 0;
 
             while (true)
@@ -83,7 +81,7 @@ namespace print_listener.part_print_config
 
             file.Close();
 
-            print_listener.part_print_config.HelperPrintConfig.displayPrinters();
+            displayPrinters();
             Console.WriteLine("There were {0} lines.", counter);
         }
 
@@ -91,7 +89,7 @@ namespace print_listener.part_print_config
         {
             using (StreamWriter sw = new StreamWriter("test.txt"))
             {                
-                foreach (var dataItem in print_listener.part_print_config.HelperPrintConfig.printerMap)
+                foreach (var dataItem in printerMap)
                 {
                     string k = dataItem.Key;
                     string v = dataItem.Value;
