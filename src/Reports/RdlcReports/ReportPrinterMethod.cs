@@ -729,7 +729,7 @@ namespace Reports.RdlcReports
             // Lists files in the folder directly, not subfolders, sorted by name descending. Names
             // built from a Unix-seconds stamp compare as text, so "_999.5_" sorts above
             // "_1000.2_". Newest-first ordering holds only while the stamps have the same digit
-            // loadedPdf.
+            // count.
             var filesNewestFirst = Directory.GetFiles(dir, extWildCard, SearchOption.TopDirectoryOnly)
                 .OrderByDescending(filename => filename);
 
